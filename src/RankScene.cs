@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Ranking screen: asks the server for the leaderboard once sending is allowed, then builds one row
