@@ -37,7 +37,7 @@ public class GameNet : MonoBehaviour
     }
     private void StartGameNet()
     {
-        string hostname = "game-server.example";
+        string hostname = System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "game-server.example";
         IPHostEntry AddressList = Dns.GetHostEntry(hostname);
         // Uses the first address returned; throws if the lookup gives none.
         IPAddress ip = AddressList.AddressList[0];
