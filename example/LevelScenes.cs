@@ -1,0 +1,1 @@
+static class LevelScenes { public static void Register() { } }
