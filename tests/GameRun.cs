@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,6 +19,20 @@ public class GameRun
     /// <summary>GAME_SERVER for the game; the tests point it at this machine.</summary>
     public string Server = "localhost";
     public string Log;
+
+    /// <summary>
+    /// Writes stored values into this install's data folder through the game's own calls, as an
+    /// earlier play would have left them, e.g. () => GameDefine.SetGameLevelNum(10).
+    /// </summary>
+    public void Store(Action pWrite)
+    {
+        FieldInfo tValues = typeof(PlayerPrefs).GetField("sValues", BindingFlags.NonPublic | BindingFlags.Static);
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataDir);
+        tValues.SetValue(null, null);
+        pWrite();
+        PlayerPrefs.Save();
+        tValues.SetValue(null, null);
+    }
 
     /// <summary>What the game printed on standard output; its log goes to Log.</summary>
     public string Run(string pScene, params string[] pLines)
