@@ -54,8 +54,8 @@ public class GameNet : MonoBehaviour
     {
         lock (mLocker)
         {
-            // Only one pending message is held; a second one written before this frame runs
-            // replaces the first.
+            // The receive thread adds to a chunk not yet taken, so all that arrived since the last
+            // frame is handled at once.
             if (mRecvMsg != null)
             {
                 RecvMsg.RecvNewMsg(mRecvMsg);
