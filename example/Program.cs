@@ -96,7 +96,11 @@ static class Program
         int tFrames = Math.Max(1, (int)Math.Round(pSeconds / kFrame));
         for (int i = 1; i <= tFrames; i++)
         {
+            string tScene = Engine.sceneName;
             Engine.Frame(kFrame);
+            // A scene loaded at the end of the last frame runs its Start before the next line.
+            if (i == tFrames && tScene != Engine.sceneName)
+                tFrames++;
             int tAhead = (int)(i * kFrame * 1000 - tClock.ElapsedMilliseconds);
             if (tAhead > 0)
                 Thread.Sleep(tAhead);
