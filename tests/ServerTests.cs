@@ -94,6 +94,20 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
+    public void WinResultsRollNumbersUntilTheServersRankComes()
+    {
+        StartServer();
+        string tOut = new GameRun().Run("MainMenu", "wait 1", "click Canvas/MainMenu/1", "wait 0.6", "click SelectGame/MoveLayer/1",
+            "wait 0.1", "click Canvas/TCDlg(Clone)/YesButton", "tap 160 800", "wait 1.2", "tap 360 900", "wait 1.3", "tap 560 800",
+            "wait 2.7", "show", "wait 3", "show");
+        string[] tShows = tOut.Split("scene Level001");
+        Assert.Contains("Board/WinText: YOU WIN", tShows[1]);
+        Assert.Matches("LabelNum04: [1-9][0-9]\n", tShows[1]);
+        Assert.Contains("LabelNum04: 1\n", tShows[2]);
+        Assert.Contains("recv <SD|", mServerLog.ToString());
+    }
+
+    [Fact]
     public void AWrongVerifyAnswerIsRefusedAndTheGamePlaysOnOffline()
     {
         StartServer();
