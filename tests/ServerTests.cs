@@ -33,7 +33,7 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void GameLinksSendsItsInfoAndReconnectsAfterADrop()
+    public async Task GameLinksSendsItsInfoAndReconnectsAfterADrop()
     {
         StartServer();
         Task tRestart = Task.Run(async () =>
@@ -44,7 +44,7 @@ public class ServerTests : IDisposable
             StartServer();
         });
         string tOut = new GameRun().Run("MainMenu", "wait 2", "show", "wait 2.5", "show", "wait 5", "show");
-        tRestart.Wait();
+        await tRestart;
         string[] tShows = tOut.Split("scene MainMenu");
         Assert.Contains("PlayerNum: Online Players: 1", tShows[1]);
         Assert.Contains("PlayerNum: No Net", tShows[2]);
@@ -69,7 +69,7 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void RankScreenListsThePlayersOfTwoGames()
+    public async Task RankScreenListsThePlayersOfTwoGames()
     {
         StartServer();
         GameRun tFirst = new GameRun();
@@ -79,9 +79,9 @@ public class ServerTests : IDisposable
         tSecond.Store(() => { GameDefine.SetGameLevelNum(3); GameDefine.SetUserName("Bob"); });
         Task<string> tFirstRun = Task.Run(() => tFirst.Run("MainMenu", "wait 3"));
         // The first game reports its level before the second one asks.
-        Task.Delay(1000).Wait();
+        await Task.Delay(1000);
         string tOut = tSecond.Run("MainMenu", "wait 0.5", "click Canvas/MainMenu/2", "wait 1.5", "show");
-        tFirstRun.Wait();
+        await tFirstRun;
         Assert.Contains("MyRank: 您的当前排名: 2", tOut);
         string tRows = tOut.Substring(tOut.IndexOf("RankText(Clone)"));
         string[] tCells = { "1", "Alice", "English", "5", "2", "Bob", "China", "3" };
