@@ -46,7 +46,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public static Camera main
         {
@@ -215,7 +214,6 @@ namespace UnityEngine
         float mToEmit;
 
         public MainModule main { get { MainModule tMain = new MainModule(); tMain.mSystem = this; return tMain; } }
-        public int particleCount { get { return mParticles.Count; } }
 
         public int GetParticles(Particle[] particles)
         {

@@ -95,6 +95,5 @@ namespace UnityEngine
 
         /// <summary>Upper bound excluded, as Unity's int Range.</summary>
         public static int Range(int min, int max) { return max <= min ? min : sRandom.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)sRandom.NextDouble() * (max - min); }
     }
 }
