@@ -196,6 +196,13 @@ public class RankScene : MonoBehaviour
                     pSubLength++;
                 }
             }
+
+            // A remainder with no separator after its first character, such as the '>' of an
+            // empty reply, ends the scan.
+            if (pIsRun)
+            {
+                pNextIndex = pTotal;
+            }
         }
 
         int pCount = 0;

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using GameServer;
 using Xunit;
@@ -91,6 +94,53 @@ public class ServerTests : IDisposable
             tAt = tRows.IndexOf(": " + tCell + "\n", tAt);
             Assert.True(tAt >= 0, "rank row cell " + tCell + " missing or out of order:\n" + tRows);
         }
+    }
+
+    [Fact]
+    public async Task RankScreenTakesAReplyWithNoPlayersAndOneEndingInAnEmptyField()
+    {
+        // A bare server: sending allowed, then each rank ask answered with the next reply.
+        TcpListener tListener = new TcpListener(IPAddress.Loopback, 8200);
+        tListener.Start();
+        Task tServe = Task.Run(() =>
+        {
+            using (TcpClient tClient = tListener.AcceptTcpClient())
+            {
+                NetworkStream tStream = tClient.GetStream();
+                tStream.Write(Encoding.UTF8.GetBytes("<S0|20261214>"));
+                string tGot = string.Empty;
+                byte[] tBuffer = new byte[4096];
+                foreach (string tReply in new[] { "<SL|>", "<SL|Ann|China|4|>" })
+                {
+                    int tRead = 1;
+                    while (tRead > 0 && !tGot.Contains("<SA>"))
+                    {
+                        tRead = tStream.Read(tBuffer, 0, tBuffer.Length);
+                        tGot += Encoding.UTF8.GetString(tBuffer, 0, tRead);
+                    }
+                    tGot = tGot.Substring(tGot.IndexOf("<SA>") + 4);
+                    tStream.Write(Encoding.UTF8.GetBytes(tReply));
+                }
+            }
+        });
+        GameRun tGame = new GameRun();
+        tGame.Server = "127.0.0.1";
+        string tOut;
+        try
+        {
+            tOut = tGame.Run("MainMenu", "wait 0.5", "click Canvas/MainMenu/2", "wait 0.5", "show",
+                "click Canvas/RankScene/CloseButton", "click Canvas/MainMenu/2", "wait 0.5", "show");
+            await tServe;
+        }
+        finally
+        {
+            tListener.Stop();
+        }
+        string[] tShows = tOut.Split("scene RankScene");
+        Assert.Contains("Panel/GameLevel: LEVEL", tShows[1]);
+        Assert.DoesNotContain("RankText(Clone)", tShows[1]);
+        Assert.Contains("Content/RankText(Clone): 1\nCanvas/RankScene/Panel/ScrollView/Viewport/Content/RankText(Clone): Ann\n", tShows[2]);
+        Assert.Contains("Content/RankText(Clone): China\nCanvas/RankScene/Panel/ScrollView/Viewport/Content/RankText(Clone): 4\n", tShows[2]);
     }
 
     [Fact]
