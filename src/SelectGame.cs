@@ -67,9 +67,6 @@ public class SelectGame : MonoBehaviour
         transform.Find("PreButton").GetComponent<Button>().onClick.AddListener(()=> { OnClickPre(); });
         transform.Find("NextButton").GetComponent<Button>().onClick.AddListener(() => { OnClickNext(); });
 
-		// Ceiling division: 50 levels at 4 x 6 = 24 per page gives 49 / 24 + 1 = 3 pages.
-		mTotalPage = (GameDefine.kTotalLevelNum - 1) / (mPropX * mPropY) + 1;
-
         mAreaHeight = Camera.main.GetComponent<Camera>().orthographicSize * 2;
         float ratio = Screen.height*1.0f/Screen.width;
 
@@ -91,6 +88,9 @@ public class SelectGame : MonoBehaviour
             // Very tall screens get a seventh row.
             mPropY = 7;
         }
+
+		// Ceiling division: 50 levels at 4 x 6 = 24 per page gives 49 / 24 + 1 = 3 pages.
+		mTotalPage = (GameDefine.kTotalLevelNum - 1) / (mPropX * mPropY) + 1;
 
         // World width visible on screen: height 10 at ratio 2.0 gives 5.
         mAreaWidth = mAreaHeight / ratio;
