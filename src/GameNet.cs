@@ -27,7 +27,8 @@ public class GameNet : MonoBehaviour
     }
     private void CreateSocket()
     {
-        if (ClientSocket.GetInstance().mIsConnected == false)
+        // No new attempt while this object's earlier one is still looking up or connecting.
+        if (ClientSocket.GetInstance().mIsConnected == false && (mThread == null || mThread.IsAlive == false))
         {
             Debug.Log("开启线程");                      //DEBUG
             // DNS lookup and connect block, so they run off the main thread to keep frames going.
