@@ -44,8 +44,10 @@ public class Gear : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        // Any collision starts the turn; hits after it has finished do not restart it, as
-        // mIsRotateOver stays true and mAngle keeps its value.
-        mIsAbleRotate = true;
+        // Any collision starts the turn; hits after it has finished do not restart it.
+        if (mIsRotateOver == false)
+        {
+            mIsAbleRotate = true;
+        }
     }
 }
