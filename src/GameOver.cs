@@ -111,7 +111,7 @@ public class GameOver : MonoBehaviour
         yield return new WaitForSeconds(0.3f);
         // Top-centre of the screen turned to world space, z forced to 0, so fireworks start at the
         // top edge.
-        Vector3 pVec = new Vector3(0f, (float)Screen.height, 0);
+        Vector3 pVec = new Vector3(0f, Screen.height, 0);
         pVec = Camera.main.ScreenToWorldPoint(pVec);
         pVec.x = 0f;
         pVec.z = 0f;
@@ -223,7 +223,7 @@ public class GameOver : MonoBehaviour
             {
                 if (mTimeIndex >= 0.05f)
                 {
-                    int pNum = GameDefine.GetRandNum((int)10, 100);
+                    int pNum = GameDefine.GetRandNum(10, 100);
                     mRankText.GetComponent<Text>().text = pNum.ToString();
                     mTimeIndex = 0f;
                     mFlag += 1;

@@ -83,7 +83,6 @@ public class RankScene : MonoBehaviour
 		mContentSize = mContent.GetComponent<RectTransform> ().sizeDelta;
 
 
-		float x = mScrollView.GetComponent<RectTransform>().sizeDelta.x;
 		float y = mScrollView.GetComponent<RectTransform>().sizeDelta.x;
 		// Taller screens get a taller scroll view: at ratio 2.0 a base of 600 becomes 1200, plus
 		// the view's local y, plus 50.

@@ -28,9 +28,7 @@ public class TCVector {
         float t_f1 = p1.x * p2.x + p1.y * p2.y;
         float t_f2 = Mathf.Sqrt(p1.x * p1.x + p1.y * p1.y) * Mathf.Sqrt(p2.x * p2.x + p2.y * p2.y);
 
-        float t_anF = 0;
-
-        t_anF = Mathf.Acos(t_f1 / t_f2);        //得到的为弧度
+        float t_anF = Mathf.Acos(t_f1 / t_f2);        //得到的为弧度
 
         return t_anF * 180 / Mathf.PI;
     }
