@@ -154,8 +154,8 @@ public class GameDefine
             // ID is the local time to a ten-thousandth of a second plus a four-digit random
             // number, e.g. "201805241530451234" + "5678".
             string pWord = string.Format("{0:yyyyMMddHHmmssffff}", time);
-            int pFlag = GetRandNum(1001, 9999);
-            pWord += pFlag;
+            int pRandNum = GetRandNum(1001, 9999);
+            pWord += pRandNum;
             SetEncryString(kUserIDKey, pWord);
         }
     }

@@ -39,9 +39,9 @@ public class GameNet : MonoBehaviour
     private void StartGameNet()
     {
         string hostname = System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "game-server.example";
-        IPHostEntry AddressList = Dns.GetHostEntry(hostname);
+        IPHostEntry pHostEntry = Dns.GetHostEntry(hostname);
         // Uses the first address returned; throws if the lookup gives none.
-        IPAddress ip = AddressList.AddressList[0];
+        IPAddress ip = pHostEntry.AddressList[0];
         string ipaddress = ip.ToString();
 
         ClientSocket.GetInstance().ConnectServer(ipaddress, 8200);

@@ -18,7 +18,7 @@ public class GameOver : MonoBehaviour
     private GameObject mRankText;
     private List<Text> mTextList = new List<Text>();
     private float mTimeIndex = 0f;
-    private int mFlag = 0;
+    private int mRollNum = 0;
     private float mWaitTime = 3f;
     private bool mIsButtonAble;
 
@@ -219,14 +219,14 @@ public class GameOver : MonoBehaviour
         {
             // Shows a random 10..99 every 0.05 s for at least 50 steps (about 2.5 s) and until a
             // rank is received, so the real rank is never shown at once.
-            if (mMyRank == 0 || mFlag < 50)
+            if (mMyRank == 0 || mRollNum < 50)
             {
                 if (mTimeIndex >= 0.05f)
                 {
                     int pNum = GameDefine.GetRandNum(10, 100);
                     mRankText.GetComponent<Text>().text = pNum.ToString();
                     mTimeIndex = 0f;
-                    mFlag += 1;
+                    mRollNum += 1;
                 }
             }
             else

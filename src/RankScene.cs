@@ -183,9 +183,9 @@ public class RankScene : MonoBehaviour
 
                 if (pGetChar == '|' || pGetChar == '>')
                 {
-					string pSendMsg = pRecv.Substring(pNextIndex,pSubLength);
+					string pField = pRecv.Substring(pNextIndex,pSubLength);
 
-                    pList.Add(pSendMsg);
+                    pList.Add(pField);
 
                     pNextIndex = pNextIndex + pSubLength + 1;
                     pIsRun = false;

@@ -25,7 +25,7 @@ public class RecvMsg
 
         while (pNextIndex < pTotal)
         {
-            string sendMsg = null;
+            string pMsg = null;
 
             int pBeginIndex = pNextIndex;
 
@@ -47,18 +47,18 @@ public class RecvMsg
                     pNextIndex = pTotal;
                 }
 
-                sendMsg = pNewMsg.Substring(pBeginIndex, pNextIndex - pBeginIndex);
+                pMsg = pNewMsg.Substring(pBeginIndex, pNextIndex - pBeginIndex);
             }
 
             // When the input does not end in '>', its last piece is unfinished, so it is stored
             // instead of handled.
             if (pNextIndex == pTotal && pNewMsg[pTotal - 1] != '>')
             {
-                mMsg = sendMsg;
+                mMsg = pMsg;
                 break;
             }
 
-            DealWithMsg(sendMsg);
+            DealWithMsg(pMsg);
         }
     }
 
@@ -157,9 +157,9 @@ public class RecvMsg
     /// Strips the four leading characters and the closing '&gt;', so "&lt;SP|12&gt;" gives "12".
     /// Returns null when nothing is left between them.
     /// </summary>
-    private static string GetString(string dst)
+    private static string GetString(string pRecvMsg)
     {
-        int pAllLength = dst.Length;
+        int pAllLength = pRecvMsg.Length;
 
         int i = 4;
         int len = pAllLength - 5;
@@ -169,7 +169,7 @@ public class RecvMsg
             return null;
         }
 
-        string pMsg = dst.Substring(i, len);
+        string pMsg = pRecvMsg.Substring(i, len);
 
 
         return pMsg;

@@ -73,10 +73,10 @@ public class TCSound : MonoBehaviour {
             return null;
         
         // A missing clip gives null here and the source plays nothing.
-        AudioClip tClipButton = Resources.Load(tPath) as AudioClip;
+        AudioClip tClip = Resources.Load(tPath) as AudioClip;
         GameObject tAudio = new GameObject();
         tAudio.AddComponent<AudioSource>();
-        tAudio.GetComponent<AudioSource>().clip = tClipButton;
+        tAudio.GetComponent<AudioSource>().clip = tClip;
 
         DontDestroyOnLoad(tAudio);
         return tAudio;

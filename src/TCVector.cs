@@ -25,12 +25,12 @@ public class TCVector {
     {
         // Only x and y are used. The result is unsigned, 0 to 180, and a zero-length vector
         // divides by zero, giving NaN.
-        float t_f1 = p1.x * p2.x + p1.y * p2.y;
-        float t_f2 = Mathf.Sqrt(p1.x * p1.x + p1.y * p1.y) * Mathf.Sqrt(p2.x * p2.x + p2.y * p2.y);
+        float tDot = p1.x * p2.x + p1.y * p2.y;
+        float tLengths = Mathf.Sqrt(p1.x * p1.x + p1.y * p1.y) * Mathf.Sqrt(p2.x * p2.x + p2.y * p2.y);
 
-        float t_anF = Mathf.Acos(t_f1 / t_f2);        //得到的为弧度
+        float tRadian = Mathf.Acos(tDot / tLengths);        //得到的为弧度
 
-        return t_anF * 180 / Mathf.PI;
+        return tRadian * 180 / Mathf.PI;
     }
 
     public static float GetAngleTwoPoint(Vector3 pFrom, Vector3 pTo)
@@ -73,8 +73,8 @@ public class TCVector {
         float tDis = Mathf.Sqrt(tvec3.x * tvec3.x + tvec3.y * tvec3.y);
 
         //将速度均匀分配给X轴和Y轴
-        float tvz = pSpeedVar / tDis;
+        float tRate = pSpeedVar / tDis;
         //将速度的值赋给X轴和Y轴
-        return new Vector3(tvz * tvec3.x, tvz * tvec3.y, 0);
+        return new Vector3(tRate * tvec3.x, tRate * tvec3.y, 0);
     }
 }

@@ -96,14 +96,14 @@ public class UnityCall : MonoBehaviour {
     {
         // Format is a one-character tag, one separator character, then the payload from index 2,
         // e.g. "A:xx" gives tag A and payload xx. Messages shorter than 2 characters throw.
-        string tStop = msg.Substring(0, 1);
+        string tTag = msg.Substring(0, 1);
         string tStr = msg.Substring(2, msg.Length - 2);
 
-        if (tStop == "A")
+        if (tTag == "A")
         {
             GameDefine.kUserCountry = tStr;
         }
-        else if (tStop == "B")   //玩家的名字
+        else if (tTag == "B")   //玩家的名字
         {
             // A native name is taken only when none is set or it equals "Unkown", so an existing
             // name is kept.
