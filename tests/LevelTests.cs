@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The level jobs, played as a player would: main menu, PLAY, a level button, then taps at the
+/// The levels, played as a player would: main menu, PLAY, a level button, then taps at the
 /// stars and parts (placed in example/LevelScenes.cs). Offline: the server's name doesn't resolve.
 /// </summary>
 public class LevelTests
@@ -85,7 +85,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job05_SelectLoadsAnUnlockedLevelOnly()
+    public void LevelSelect_LoadsAnUnlockedLevelOnly()
     {
         GameRun tRun = NewRun(() => GameDefine.SetGameLevelNum(3));
         string[] tShow = Play(tRun, kPlay, "wait 0.6", "click SelectGame/MoveLayer/4", "show",
@@ -96,7 +96,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job06_NewPlayerWinsLevelOneAndNextLoadsLevelTwo()
+    public void Play_NewPlayerWinsLevelOneAndNextLoadsLevelTwo()
     {
         GameRun tRun = NewRun();
         string[] tShow = Play(tRun, Level(1), "show", "tap 160 800", "wait 0.1", "show",
@@ -120,7 +120,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job06_08_RunningOutOfBallsLosesAndReplayRestarts()
+    public void Play_RunningOutOfBallsLosesAndReplayRestarts()
     {
         GameRun tRun = NewRun(() => GameDefine.SetGameLevelNum(2));
         // Nine misses, the tenth ball up past the stars, then a tap with no ball left.
@@ -136,7 +136,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job07_PauseContinuesReplaysAndLeavesOnlyWhenAllowed()
+    public void Pause_ContinuesReplaysAndLeavesOnlyWhenAllowed()
     {
         GameRun tRun = NewRun();
         string tOverlay = "PauseGame(Clone)/Button01/Text: Continue";
@@ -164,7 +164,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job08_11_ResultsOfAWinUnlockTheNextLevelWithItsStars()
+    public void Results_AWinUnlocksTheNextLevelWithItsStars()
     {
         GameRun tRun = NewRun();
         string[] tShow = Play(tRun, Level(1), kYes, kStars, "show", kMenu,
@@ -187,7 +187,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job12_CollisionSoundIsLowAndQuietWithoutChangingOthers()
+    public void Sounds_CollisionIsLowAndQuietWithoutChangingOthers()
     {
         GameRun tRun = NewRun(() => GameDefine.SetGameLevelNum(2));
         Play(tRun, Level(2), "tap 600 540", "wait 0.7", kPause);
@@ -198,7 +198,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job14_LevelPartsDoTheirThing()
+    public void LevelParts_DoTheirThing()
     {
         GameRun tRun = NewRun(() => GameDefine.SetGameLevelNum(2));
         string tAnchor1 = "GearGroup/AnchorObject1/RotateScaleObject";
@@ -237,7 +237,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job15_RocketTapSendsTheBallThereInOneSecond()
+    public void Rocket_TapSendsTheBallThereInOneSecond()
     {
         string[] tShow = Regex.Split(NewRun().Run("Rocket", "show", "tap 540 960", "wait 0.5", "show", "wait 0.6", "show"), "^end$", RegexOptions.Multiline);
         Assert.Equal((360, 340), At(tShow[0], "Ball"));
@@ -246,7 +246,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Rule_TapsRefusedInThePauseCornerAndDuringTheCooldown()
+    public void PlayRules_TapsRefusedInThePauseCornerAndDuringTheCooldown()
     {
         GameRun tRun = NewRun(() => GameDefine.SetGameLevelNum(2));
         string[] tShow = Play(tRun, Level(2), "tap 700 1250", "wait 0.1", "show",
@@ -269,7 +269,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Rule_StarsByBallsFiredNeverLowered_InterstitialEverySecondResults()
+    public void ResultsRules_StarsByBallsFiredNeverLowered_InterstitialEverySecondResults()
     {
         GameRun tRun = NewRun(() =>
         {
@@ -295,7 +295,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Rule_ProgressCappedAt42_ReachedLevelsMarkedReported()
+    public void ResultsRules_ProgressCappedAt42_ReachedLevelsMarkedReported()
     {
         GameRun tRun = NewRun(() => GameDefine.SetGameLevelNum(42));
         // From level 10 the menu asks for a rating first; No closes it.

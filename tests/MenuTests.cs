@@ -1,5 +1,6 @@
-// The menu-side jobs (JOBS.md 1, 2, 3, 5, 9, 10, 13) and their rules, played through the example
-// as a player would: from the start scene, typed lines, asserting on `show` and the game's log.
+// The menu side (start-up, main menu, nickname, level select, rank screen, dialogs, native
+// messages) and its rules, played through the example as a player would: from the start scene,
+// typed lines, asserting on `show` and the game's log.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,7 +8,7 @@ using GameServer;
 using Xunit;
 
 /// <summary>
-/// The online jobs, with the server stand-in in this process on loopback port 8200 and the game
+/// The online parts, with the server stand-in in this process on loopback port 8200 and the game
 /// pointed at it through GAME_SERVER.
 /// </summary>
 public class ServerTests : IDisposable
