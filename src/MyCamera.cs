@@ -33,8 +33,8 @@ public class MyCamera : MonoBehaviour
         // 10 at a ratio of 2 gives a half-height of 10.
         if(mAspectRatio > 1.8f)
         {
-            float pSetV = mEdgeWidth * 0.5f * mAspectRatio;
-            GetComponent<Camera>().orthographicSize = pSetV;
+            float pOrthoSize = mEdgeWidth * 0.5f * mAspectRatio;
+            GetComponent<Camera>().orthographicSize = pOrthoSize;
         }
         else
         {

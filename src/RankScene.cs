@@ -83,14 +83,14 @@ public class RankScene : MonoBehaviour
 		mContentSize = mContent.GetComponent<RectTransform> ().sizeDelta;
 
 
-		float y = mScrollView.GetComponent<RectTransform>().sizeDelta.x;
+		float width = mScrollView.GetComponent<RectTransform>().sizeDelta.x;
 		// Taller screens get a taller scroll view: at ratio 2.0 a base of 600 becomes 1200, plus
 		// the view's local y, plus 50.
 		float ratio = Screen.height*1.0f / Screen.width;
 
-		float height = y * ratio + mScrollView.GetComponent<RectTransform> ().localPosition.y + 50.0f;
+		float height = width * ratio + mScrollView.GetComponent<RectTransform> ().localPosition.y + 50.0f;
 
-		mScrollView.GetComponent<RectTransform> ().sizeDelta = new Vector2 (y,height);
+		mScrollView.GetComponent<RectTransform> ().sizeDelta = new Vector2 (width,height);
     }
 
     private void OnClickButton(GameObject pObject)

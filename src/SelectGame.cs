@@ -21,8 +21,8 @@ public class SelectGame : MonoBehaviour
 
     private Vector3 mButtonScale = new  Vector3(0.7f, 0.7f, 0.7f);
 
-    private int mPropY = 6;
-    private int mPropX = 4;
+    private int mRowNum = 6;
+    private int mColumnNum = 4;
 
     private int mCurrentPage = 1;
     private int mMaxLevel = 1;
@@ -86,11 +86,11 @@ public class SelectGame : MonoBehaviour
         if (ratio > 1.88)
         {
             // Very tall screens get a seventh row.
-            mPropY = 7;
+            mRowNum = 7;
         }
 
 		// Ceiling division: 50 levels at 4 x 6 = 24 per page gives 49 / 24 + 1 = 3 pages.
-		mTotalPage = (GameDefine.kTotalLevelNum - 1) / (mPropX * mPropY) + 1;
+		mTotalPage = (GameDefine.kTotalLevelNum - 1) / (mColumnNum * mRowNum) + 1;
 
         // World width visible on screen: height 10 at ratio 2.0 gives 5.
         mAreaWidth = mAreaHeight / ratio;
@@ -110,7 +110,7 @@ public class SelectGame : MonoBehaviour
 
         // Opens on the page holding the highest unlocked level, so level 30 at 24 per page is page
         // 2.
-        mCurrentPage = (mMaxLevel - 1) / (mPropX * mPropY) + 1;
+        mCurrentPage = (mMaxLevel - 1) / (mColumnNum * mRowNum) + 1;
 
         if (mCurrentPage > mTotalPage) {
             mCurrentPage = mTotalPage;
@@ -192,20 +192,20 @@ public class SelectGame : MonoBehaviour
         float pOffSet = 0.2f;
         float pBottomOffset = 0.2f;
 
-        float pSpace = (mAreaWidth - pOffSet * 2) / (mPropX * 1.0f);
-        float pSp = (mAreaHeight - pBottomOffset * 2) / (mPropY * 1.0f);
+        float pSpace = (mAreaWidth - pOffSet * 2) / mColumnNum;
+        float pSp = (mAreaHeight - pBottomOffset * 2) / mRowNum;
 
         // Each page is shifted right by one screen width, matching the layer offset in SetPage.
         float x = -0.5f * mAreaWidth + pOffSet + pSpace * 0.5f + (pageNum - 1) * mAreaWidth;
         float y = Camera.main.GetComponent<Camera>().orthographicSize - (pBottomOffset + pSp * 0.5f);
         
-        for (int j = 0; j < mPropX; j++)
+        for (int j = 0; j < mColumnNum; j++)
         {
-            for (int i = 0; i < mPropY; i++)
+            for (int i = 0; i < mRowNum; i++)
             {
                 // Row-major numbering: page 2, row 1, column 2 on a 4 x 6 grid is 1*4 + 2 + 1 + 24
                 // = 31.
-                int levelNum = i * mPropX + j + 1 + (pageNum - 1) * mPropX * mPropY;
+                int levelNum = i * mColumnNum + j + 1 + (pageNum - 1) * mColumnNum * mRowNum;
 
                 // Cells past the last level stay empty, so the final page may be partial.
                 if (levelNum <= GameDefine.kTotalLevelNum)
