@@ -149,6 +149,7 @@ namespace UnityEngine
         internal static void Simulate(float pDeltaTime)
         {
             List<Collider2D> tColliders = new List<Collider2D>();
+            List<Rigidbody2D> tBodies = new List<Rigidbody2D>();
             foreach (GameObject tObject in Engine.Objects)
             {
                 Rigidbody2D tBody = tObject.GetComponent<Rigidbody2D>();
@@ -160,7 +161,10 @@ namespace UnityEngine
                 foreach (Component tComponent in tObject.mComponents)
                 {
                     if (tComponent is Collider2D)
+                    {
                         tColliders.Add((Collider2D)tComponent);
+                        tBodies.Add(((Collider2D)tComponent).attachedRigidbody);
+                    }
                 }
             }
             for (int i = 0; i < tColliders.Count; i++)
@@ -169,8 +173,8 @@ namespace UnityEngine
                 {
                     Collider2D a = tColliders[i];
                     Collider2D b = tColliders[j];
-                    Rigidbody2D tBodyA = a.attachedRigidbody;
-                    if ((tBodyA == null && b.attachedRigidbody == null) || tBodyA == b.attachedRigidbody)
+                    // Two colliders of one body, or two without one, never meet.
+                    if (tBodies[i] == tBodies[j])
                         continue;
                     Engine.Contact(a, b, IsTouching(a, b));
                 }
