@@ -119,7 +119,7 @@ namespace GameServer
 
         private void Handle(Conn c, string msg)
         {
-            Log("#" + c.No + " recv " + (msg.Length > 60 ? msg.Substring(0, 60) + "...(" + msg.Length + " chars)" : msg));
+            Log("#" + c.No + " recv " + Short(msg));
             if (msg.Length < 3 || msg[1] != 'S') return;
             string arg = msg.Length > 4 && msg[3] == '|' ? msg.Substring(4, msg.Length - 5) : "";
             switch (msg[2])
@@ -214,10 +214,13 @@ namespace GameServer
         {
             byte[] data = Encoding.UTF8.GetBytes(msg);
             lock (c) c.Stream.Write(data, 0, data.Length);
-            Log("#" + c.No + " send " + (msg.Length > 60 ? msg.Substring(0, 60) + "...(" + msg.Length + " chars)" : msg));
+            Log("#" + c.No + " send " + Short(msg));
         }
 
         private static void Log(string line) { Console.WriteLine(line); }
+
+        // A long message, such as a 200-character verify block, is logged by its start and length.
+        private static string Short(string msg) { return msg.Length > 60 ? msg.Substring(0, 60) + "...(" + msg.Length + " chars)" : msg; }
     }
 
     public class Program
