@@ -16,7 +16,7 @@ static class LevelScenes
 {
     public static void Register()
     {
-        for (int i = 1; i <= 42; i++)
+        for (int i = 1; i <= GameDefine.kTotalLevelNum; i++)
         {
             Engine.RegisterScene(string.Format("Level{0:D3}", i), BuildLevel);
         }
@@ -63,10 +63,9 @@ static class LevelScenes
         // Each effect is a particle system; its sprite stands for what it draws, so `show` sees it.
         foreach (string tName in new string[] { "Explosion", "Fireworks", "BlockExplosion", "SprayParticle" })
         {
-            string tEffect = tName;
-            Engine.RegisterPrefab("Prefabs/Particle/" + tEffect, () =>
+            Engine.RegisterPrefab("Prefabs/Particle/" + tName, () =>
             {
-                GameObject tParticle = Program.SpriteObject(tEffect, null, 0f, 0f, 0.5f, 0.5f);
+                GameObject tParticle = Program.SpriteObject(tName, null, 0f, 0f, 0.5f, 0.5f);
                 tParticle.AddComponent<ParticleSystem>();
                 return tParticle;
             });
