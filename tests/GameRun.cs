@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +33,12 @@ public class GameRun
         pWrite();
         PlayerPrefs.Save();
         tValues.SetValue(null, null);
+    }
+
+    /// <summary>The output of each `show` in what Run printed, in order.</summary>
+    public static string[] Shows(string pOut)
+    {
+        return Regex.Split(pOut, "^end$", RegexOptions.Multiline);
     }
 
     /// <summary>What the game printed on standard output; its log goes to Log.</summary>

@@ -51,7 +51,7 @@ public class LevelTests
     /// <summary>Runs the lines from the main menu; each `show`, in order.</summary>
     static string[] Play(GameRun pRun, params object[] pParts)
     {
-        return Regex.Split(pRun.Run("MainMenu", Lines(pParts)), "^end$", RegexOptions.Multiline);
+        return GameRun.Shows(pRun.Run("MainMenu", Lines(pParts)));
     }
 
     static void Has(string pShow, params string[] pParts)
@@ -239,7 +239,7 @@ public class LevelTests
     [Fact]
     public void Rocket_TapSendsTheBallThereInOneSecond()
     {
-        string[] tShow = Regex.Split(NewRun().Run("Rocket", "show", "tap 540 960", "wait 0.5", "show", "wait 0.6", "show"), "^end$", RegexOptions.Multiline);
+        string[] tShow = GameRun.Shows(NewRun().Run("Rocket", "show", "tap 540 960", "wait 0.5", "show", "wait 0.6", "show"));
         Assert.Equal((360, 340), At(tShow[0], "Ball"));
         Assert.InRange(At(tShow[1], "Ball").y, 500, 959);
         Assert.Equal((540, 960), At(tShow[2], "Ball"));

@@ -25,12 +25,6 @@ public class MenuTests
         return tRun;
     }
 
-    /// <summary>The output of each `show`, in order.</summary>
-    static string[] Shows(string pOut)
-    {
-        return Regex.Split(pOut, @"^end$", RegexOptions.Multiline);
-    }
-
     /// <summary>Screen points of the shown sprites with this sprite name.</summary>
     static List<(string Path, int X, int Y)> Sprites(string pShow, string pSprite)
     {
@@ -73,7 +67,7 @@ public class MenuTests
     public void MainMenu_LocalizedButtonsLeadToTheScenesAndLinks()
     {
         GameRun tRun = Install();
-        string[] tShows = Shows(tRun.Run("MainMenu", "show", "click Canvas/MainMenu/3", "click Canvas/MainMenu/5",
+        string[] tShows = GameRun.Shows(tRun.Run("MainMenu", "show", "click Canvas/MainMenu/3", "click Canvas/MainMenu/5",
             "click Canvas/MainMenu/2", "show", "click Canvas/RankScene/CloseButton", "click Canvas/MainMenu/1", "show"));
         Assert.Contains("Canvas/MainMenu/PlayerNum: No Net\n", tShows[0]);
         foreach (string tText in new[] { "1/Text: PLAY", "2/Text: RANK", "3/Text: MORE", "InputField/Placeholder: Click To Input" })
@@ -98,7 +92,7 @@ public class MenuTests
         Assert.DoesNotContain("TCDlg", tRun.Run("MainMenu", "show"));
         Assert.Equal("Unkown", Stored(tRun, GameDefine.GetUserName));
 
-        string[] tShows = Shows(tRun.Run("MainMenu", "show", "click Canvas/TCDlg(Clone)/NoButton", "show",
+        string[] tShows = GameRun.Shows(tRun.Run("MainMenu", "show", "click Canvas/TCDlg(Clone)/NoButton", "show",
             "click Canvas/TCDlg(Clone)/NoButton", "show", "click Canvas/TCDlg(Clone)/NoButton", "show",
             "click Canvas/TCDlg(Clone)/YesButton", "show", "click Canvas/TCDlg(Clone)/YesButton", "type Canvas/MainMenu/InputField Bob"));
         Regex tOffer = new Regex(@"Your New Nickname Is:\\n(.+)\\nDo you like it \?");
@@ -119,7 +113,7 @@ public class MenuTests
     {
         GameRun tRun = Install();
         tRun.Store(() => GameDefine.SetStarNum(1, 2));
-        string[] tShows = Shows(tRun.Run("MainMenu", "net off", "click Canvas/MainMenu/1", "wait 0.6", "show",
+        string[] tShows = GameRun.Shows(tRun.Run("MainMenu", "net off", "click Canvas/MainMenu/1", "wait 0.6", "show",
             "click Canvas/TCDlg(Clone)/NoButton", "click SelectGame/NextButton", "wait 0.4", "show", "wait 0.15", "show",
             "click SelectGame/PreButton", "wait 0.6", "show"));
         string tPage1 = tShows[0];
@@ -150,7 +144,7 @@ public class MenuTests
     public void RankScreen_OfflineShowsHeadersAndAsksForTheNet()
     {
         GameRun tRun = Install();
-        string[] tShows = Shows(tRun.Run("MainMenu", "click Canvas/MainMenu/2", "show", "click Canvas/RankScene/CloseButton", "show",
+        string[] tShows = GameRun.Shows(tRun.Run("MainMenu", "click Canvas/MainMenu/2", "show", "click Canvas/RankScene/CloseButton", "show",
             "net off", "click Canvas/MainMenu/2", "wait 0.05", "click Canvas/RankScene/CloseButton", "show",
             "click Canvas/TCDlg(Clone)/NoButton", "click Canvas/RankScene/CloseButton", "show"));
         Assert.Contains("Canvas/RankScene/MyRank: Your Rank: 0  ( In Online Players )\n", tShows[0]);
@@ -172,7 +166,7 @@ public class MenuTests
     {
         GameRun tRun = Install(kChinese);
         tRun.Store(() => GameDefine.SetGameLevelNum(10));
-        string[] tShows = Shows(tRun.Run("MainMenu", "show", "wait 0.2", "show", "click Canvas/TCDlg(Clone)/YesButton", "show",
+        string[] tShows = GameRun.Shows(tRun.Run("MainMenu", "show", "wait 0.2", "show", "click Canvas/TCDlg(Clone)/YesButton", "show",
             "net off", "click Canvas/MainMenu/2", "wait 0.05", "show", "click Canvas/TCDlg(Clone)/NoButton", "show"));
         Assert.Contains(kDlgText + "如果您喜欢我们的游戏，请给个好评吧。\n", tShows[0]);
         int tPopping = Sprites(tShows[0], "YesButton").Single().X;
@@ -189,7 +183,7 @@ public class MenuTests
     public void NativeMessages_NameTakenOnlyWhileUnset()
     {
         GameRun tRun = Install();
-        string[] tShows = Shows(tRun.Run("MainMenu", "send UnityCall PhoneCallMethod A:Mars", "show",
+        string[] tShows = GameRun.Shows(tRun.Run("MainMenu", "send UnityCall PhoneCallMethod A:Mars", "show",
             "send UnityCall PhoneCallMethod B:Bob", "show", "send UnityCall PhoneCallMethod B:Ann", "show"));
         Assert.Contains("Canvas/MainMenu/InputField (input): \n", tShows[0]);
         Assert.Contains("Canvas/MainMenu/InputField (input): Bob\n", tShows[1]);
@@ -205,12 +199,12 @@ public class MenuTests
     {
         GameRun tRun = Install();
         tRun.Store(() => GameDefine.SetGameLevelNum(10));
-        string[] tShows = Shows(tRun.Run("MainMenu", "click Canvas/MainMenu/1", "show", "click Canvas/TCDlg(Clone)/NoButton", "show"));
+        string[] tShows = GameRun.Shows(tRun.Run("MainMenu", "click Canvas/MainMenu/1", "show", "click Canvas/TCDlg(Clone)/NoButton", "show"));
         Assert.StartsWith("scene MainMenu", tShows[0].Trim());
         Assert.Contains(kRating, tShows[0]);
         Assert.DoesNotContain("TCDlg", tShows[1]);
 
-        string[] tSecond = Shows(tRun.Run("MainMenu", "show", "click Canvas/TCDlg(Clone)/YesButton", "show"));
+        string[] tSecond = GameRun.Shows(tRun.Run("MainMenu", "show", "click Canvas/TCDlg(Clone)/YesButton", "show"));
         Assert.Single(Regex.Matches(tSecond[0], Regex.Escape(kDlgText)));
         Assert.Contains(kRating, tSecond[0]);
         Assert.DoesNotContain("TCDlg", tSecond[1]);
@@ -224,7 +218,7 @@ public class MenuTests
     public void SelectRules_TapsWaitForTheSlideAndPagesEndAtTheMenu()
     {
         GameRun tRun = Install();
-        string[] tShows = Shows(tRun.Run("MainMenu", "click Canvas/MainMenu/1", "click SelectGame/MoveLayer/1", "click SelectGame/NextButton",
+        string[] tShows = GameRun.Shows(tRun.Run("MainMenu", "click Canvas/MainMenu/1", "click SelectGame/MoveLayer/1", "click SelectGame/NextButton",
             "wait 0.6", "click SelectGame/PreButton", "show",
             "click Canvas/MainMenu/1", "wait 0.6", "click SelectGame/NextButton", "wait 0.6", "click SelectGame/NextButton", "show",
             "click Canvas/MainMenu/1", "wait 0.6", "click SelectGame/MoveLayer/1"));
